@@ -1,0 +1,238 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class CCrossPromoOnlineConfiguration : MonoBehaviour
+{
+	/// <summary>
+	/// Parsed remote config. Token 0 is the type. LaunchApp: app, version, time. ChangeApps: a
+	/// comma-separated app list, version, start time, change interval. All values are integers.
+	/// </summary>
+	private struct CrossPromoConfiguration
+	{
+		public ECrossPromoType? CrossPromoType;
+
+		public ECrossPromoApplication? Application;
+
+		public ECrossPromoApplication[] Applications;
+
+		public ECrossPromoVersion? Version;
+
+		public float? Time;
+
+		public float? TimeToChange;
+
+		public string Errors;
+
+		public bool HasErrors
+		{
+			get
+			{
+				return !string.IsNullOrEmpty(this.Errors);
+			}
+		}
+
+		public static CCrossPromoOnlineConfiguration.CrossPromoConfiguration Parse(ref List<string> configurationKeys)
+		{
+			CCrossPromoOnlineConfiguration.CrossPromoConfiguration result = default(CCrossPromoOnlineConfiguration.CrossPromoConfiguration);
+			// An empty token list yields a configuration with no type and no errors, so nothing is
+			// scheduled.
+			if (configurationKeys.Count > 0)
+			{
+				string text = string.Empty;
+				result.CrossPromoType = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoType>(ref configurationKeys, 0, ref text);
+				if (result.CrossPromoType == ECrossPromoType.LaunchApp)
+				{
+					result.Application = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoApplication>(ref configurationKeys, 1, ref text);
+					result.Version = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref text);
+					int? intFromConfigurationKey = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 3, ref text);
+					// Whole seconds only; the int is widened to float.
+					result.Time = ((!intFromConfigurationKey.HasValue) ? null : new float?((float)intFromConfigurationKey.Value));
+				}
+				else if (result.CrossPromoType == ECrossPromoType.ChangeApps)
+				{
+					result.Applications = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumsFromConfigrationKey<ECrossPromoApplication>(ref configurationKeys, 1, ',', ref text);
+					result.Version = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref text);
+					int? intFromConfigurationKey2 = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 3, ref text);
+					result.Time = ((!intFromConfigurationKey2.HasValue) ? null : new float?((float)intFromConfigurationKey2.Value));
+					int? intFromConfigurationKey3 = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 4, ref text);
+					result.TimeToChange = ((!intFromConfigurationKey3.HasValue) ? null : new float?((float)intFromConfigurationKey3.Value));
+				}
+				// Errors are collected across every field rather than stopping at the first one,
+				// so one log line lists them all.
+				result.Errors = text;
+			}
+			return result;
+		}
+
+		private static bool GetBoolFromConfigurationKey(ref List<string> configurationKeys, int index, ref string errors)
+		{
+			bool result = false;
+			if (configurationKeys.Count > index)
+			{
+				int value;
+				// Only 0 and 1 are accepted.
+				if (int.TryParse(configurationKeys[index], out value) && (value == 0 || value == 1))
+				{
+					result = Convert.ToBoolean(value);
+				}
+				else
+				{
+					errors += string.Format("Value {0} is not boolean!\n", configurationKeys[index]);
+				}
+			}
+			else
+			{
+				errors += string.Format("Key at {0} is not in list!\n", index);
+			}
+			return result;
+		}
+
+		private static T? GetEnumFromConfigurationKey<T>(ref List<string> configurationKeys, int index, ref string errors) where T : struct
+		{
+			T? result = null;
+			if (configurationKeys.Count > index)
+			{
+				int num;
+				// Enum values are given by number, not name, and must be defined members.
+				if (int.TryParse(configurationKeys[index], out num) && Enum.IsDefined(typeof(T), num))
+				{
+					result = new T?((T)((object)num));
+				}
+				else
+				{
+					errors += string.Format("Value {0} is not enum {1}!\n", configurationKeys[index], typeof(T).Name);
+				}
+			}
+			else
+			{
+				errors += string.Format("Key at {0} is not in list!\n", index);
+			}
+			return result;
+		}
+
+		private static T[] GetEnumsFromConfigrationKey<T>(ref List<string> configurationKeys, int index, char separator, ref string errors) where T : struct
+		{
+			T[] result = null;
+			if (configurationKeys.Count > index)
+			{
+				string[] array = configurationKeys[index].Split(new char[]
+				{
+					separator
+				}, StringSplitOptions.RemoveEmptyEntries);
+				result = new T[array.Length];
+				for (int i = 0; i < array.Length; i++)
+				{
+					int num;
+					if (int.TryParse(array[i], out num) && Enum.IsDefined(typeof(T), num))
+					{
+						// An invalid entry leaves the default enum value in its slot, but it also
+						// records an error, so the configuration is rejected.
+						result[i] = (T)((object)num);
+					}
+					else
+					{
+						errors += string.Format("Value {0} is not enum {1}!\n", array[i], typeof(T).Name);
+					}
+				}
+			}
+			else
+			{
+				errors += string.Format("Key at {0} is not in list!\n", index);
+			}
+			return result;
+		}
+
+		private static int? GetIntFromConfigurationKey(ref List<string> configurationKeys, int index, ref string errors)
+		{
+			int? result = null;
+			if (configurationKeys.Count > index)
+			{
+				int num;
+				if (int.TryParse(configurationKeys[index], out num))
+				{
+					result = new int?(num);
+				}
+				else
+				{
+					errors += string.Format("Value {0} is not int!\n", configurationKeys[index]);
+				}
+			}
+			else
+			{
+				errors += string.Format("Key at {0} is not in list!\n", index);
+			}
+			return result;
+		}
+	}
+
+	public string m_RemoteConfigUrl;
+
+	public CCrossPromo m_CrossPromo;
+
+	private char[] m_Separators = new char[]
+	{
+		' ',
+		'\n'
+	};
+
+	/// <summary>
+	/// An early date makes the first check download immediately.
+	/// </summary>
+	private DateTime m_LastDownloadTime = new DateTime(1900, 1, 1);
+
+	private void Awake()
+	{
+		base.StartCoroutine(this.LoadConfigurationWorker());
+	}
+
+	private IEnumerator LoadConfigurationWorker()
+	{
+		for (;;)
+		{
+			// Checked every 30 s, but a download happens at most once per 30 minutes. Each
+			// successful download adds one more trigger component.
+			if (DateTime.UtcNow - this.m_LastDownloadTime > TimeSpan.FromMinutes(30.0))
+			{
+				// Stamped before the request, so a failed download still waits 30 minutes before
+				// retrying.
+				this.m_LastDownloadTime = DateTime.UtcNow;
+				yield return base.StartCoroutine(this.LoadConfiguration());
+			}
+			yield return new WaitForSeconds(30f);
+		}
+	}
+
+	private IEnumerator LoadConfiguration()
+	{
+		WWW www = new WWW(this.m_RemoteConfigUrl);
+		yield return www;
+		if (string.IsNullOrEmpty(www.error))
+		{
+			// Tokens are split on spaces and newlines only; tabs or carriage returns stay inside
+			// tokens and will fail to parse.
+			List<string> configurationKeys = (www.text != null) ? new List<string>(www.text.Split(this.m_Separators, StringSplitOptions.RemoveEmptyEntries)) : new List<string>();
+			CCrossPromoOnlineConfiguration.CrossPromoConfiguration crossPromoConfiguration = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.Parse(ref configurationKeys);
+			if (crossPromoConfiguration.HasErrors)
+			{
+				UnityEngine.Debug.Log("Errors when parse configuration:\n" + crossPromoConfiguration.Errors);
+			}
+			else if (crossPromoConfiguration.CrossPromoType == ECrossPromoType.LaunchApp)
+			{
+				// Value is safe here because a missing or invalid field always adds an error.
+				this.m_CrossPromo.AddOpenTrigger(crossPromoConfiguration.Time.Value, crossPromoConfiguration.Application.Value, crossPromoConfiguration.Version.Value);
+			}
+			else if (crossPromoConfiguration.CrossPromoType == ECrossPromoType.ChangeApps)
+			{
+				this.m_CrossPromo.AddChangeTrigger(crossPromoConfiguration.Time.Value, crossPromoConfiguration.TimeToChange.Value, crossPromoConfiguration.Applications, crossPromoConfiguration.Version.Value);
+			}
+		}
+		else
+		{
+			UnityEngine.Debug.Log(string.Format("COnlineConfiguration.LoadConfiguration Error: {0}", (www.error == null) ? "null" : www.error));
+		}
+		yield break;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Animation phases.
+/// </summary>
+public enum ECrossPromoAnimationState
+{
+	Open,
+	Close,
+	Idle
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Values usable as cross-promo targets.
+/// </summary>
+public enum ECrossPromoApplication
+{
+	Sortee,
+	Logic
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Progress indicator shapes.
+/// </summary>
+public enum ECrossPromoProgressType
+{
+	Square,
+	Circle
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// None means no action.
+/// </summary>
+public enum ECrossPromoType
+{
+	None,
+	LaunchApp,
+	ChangeApps
+}

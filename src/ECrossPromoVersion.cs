@@ -1,0 +1,8 @@
+/// <summary>
+/// Presentation formats.
+/// </summary>
+public enum ECrossPromoVersion
+{
+	Banner,
+	Interstitial
+}

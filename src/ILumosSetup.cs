@@ -1,0 +1,7 @@
+/// <summary>
+/// Contract with one Setup method.
+/// </summary>
+public interface ILumosSetup
+{
+	void Setup();
+}
