@@ -303,7 +303,7 @@ public class CCrossPromo : MonoBehaviour
 				Vector3 position = this.m_ButtonWithFocus.gameObject.transform.position;
 				// Pulls the ring one unit towards the camera so it draws in front of the button.
 				position.z -= 1f;
-				if (this.m_ButtonWithFocus.m_TouchCollider.m_Type == ECrossPromoTouchColliderType.RECTANGLE)
+				if (this.m_ButtonWithFocus.m_TouchCollider.m_Type == ECrossPromoTouchColliderType.AABB || this.m_ButtonWithFocus.m_TouchCollider.m_Type == ECrossPromoTouchColliderType.OBB)
 				{
 					this.m_Progress.StartSquareProgress(position, this.m_ButtonWithFocus.m_TouchCollider.m_BaseSize, this.m_ButtonWithFocus.m_ProgressAlpha);
 				}

@@ -155,4 +155,26 @@ public partial class CCrossPromoProgressAnimator : MonoBehaviour
 			m_CircleTriangles[i * 3 + 2] = i + 1;
 		}
 	}
+
+	/// <summary>
+	/// The fan of the current progress type. The circle fan has unit diameter, so its size is the
+	/// diameter on both sides.
+	/// </summary>
+	private void FillItemsToUseByProgressType(out int piecesCount, out Vector2 size, out Vector2[] vertices, out int[] triangles)
+	{
+		if(m_ProgressType == ECrossPromoProgressType.Square)
+		{
+			piecesCount = m_SquarePiecesCount;
+			size = m_SquareSize;
+			vertices = m_SquareVertices;
+			triangles = m_SquareTriangles;
+		}
+		else
+		{
+			piecesCount = m_CirclePiecesCount;
+			size = new Vector2(m_CircleRadius * 2f, m_CircleRadius * 2f);
+			vertices = m_CircleVertices;
+			triangles = m_CircleTriangles;
+		}
+	}
 }
