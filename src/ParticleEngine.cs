@@ -68,7 +68,7 @@ public class ParticleEngine : MonoBehaviour
 		}
 		else
 		{
-			spaceSize = new Vector3(kMinSpaceSize, kMinSpaceSize*Screen.width/Screen.height, 10f);
+			spaceSize = new Vector3(kMinSpaceSize, kMinSpaceSize*Screen.height/Screen.width, 10f);
 		}
 		
 		for(int i=0; i<particleEmitters.Length; i++)
@@ -257,7 +257,16 @@ public class ParticleEngine : MonoBehaviour
 		}
 		else
 		{
-			infoGUI.hideInfo();
+			// The start info shows once the device has been connected for a while with no hand.
+			canShowStartInfoTimer += Time.deltaTime;
+			if(canShowStartInfoTimer > kCanShowStartInfoTime && leapFingersManager.numberOfControllingHandFingers == 0)
+			{
+				infoGUI.showInfoStart();
+			}
+			else
+			{
+				infoGUI.hideInfo();
+			}
 		}
 		
 		if(Input.GetKeyDown(KeyCode.X))
