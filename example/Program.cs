@@ -166,13 +166,14 @@ public static class Program
 			"t={0:0.00} fingers={1} info={2:0.00} intro={3:0.00} speed={4} colour={5} variant={6} fullScreen={7}\n" +
 			"  particles={8} centre={9} extent={10} meanSpeed={11:0.00} meanColour=({12:0.00}, {13:0.00}, {14:0.00}, {15:0.00}) container={16} rotating={17}\n" +
 			"  wind=[{18}] pan={19:0.00} pitch={20:0.00} windMute={21} music={22:0.00} musicMute={23} lowPass={24:0}\n" +
-			"  promo active={25} version={26} focus={27} shows=[{28}]",
+			"  promo active={25} version={26} focus={27} shows=[{28}] ring={29}",
 			Time.realtimeSinceStartup, scene.fingersGUIIndicator.numberOfActiveFingers, scene.infoGUI.alpha, scene.infoGUI.introAlpha,
 			Selected(scene.infoGUI.speedGUIIndicator), Selected(scene.infoGUI.colorGUIIndicator), Selected(scene.infoGUI.alternativeGUIIndicator), Screen.fullScreen,
 			particles.Length, sum / count, max - min, speed / count, colour.r / count, colour.g / count, colour.b / count, colour.a / count,
 			scene.particleSystemContainer.rotation, scene.rotating.rotation,
 			string.Join(" ", volumes), winds[0].pan, winds[0].pitch, scene.windSoundsManager.mute, scene.musicSource.volume, scene.audioManager.mute, scene.lowPassFilter.cutoffFrequency,
-			scene.crossPromo.m_IsActive, scene.crossPromo.m_CurrentVersion, scene.crossPromo.HasFocus(), string.Join(" ", shown));
+			scene.crossPromo.m_IsActive, scene.crossPromo.m_CurrentVersion, scene.crossPromo.HasFocus(), string.Join(" ", shown),
+			scene.progress.m_ProgressAnimator.gameObject.activeSelf ? scene.progress.m_ProgressAnimator.m_ProgressType.ToString() : "off");
 	}
 
 	private static string Selected(SelectGUIIndicator indicator)

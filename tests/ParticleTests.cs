@@ -35,7 +35,7 @@ public class ParticleTests : SceneTest
 		Assert.All(first, p => Assert.InRange(p.position.z, -15f, 15f));
 		Assert.True(first.Average(p => p.color.a) > 0.05f);
 		Assert.True(first.Average(p => p.velocity.magnitude) > 0f);
-		Seconds(0.5f);
+		Engine.Frame();
 		Assert.NotEqual(first.Select(p => p.position), Particles.Select(p => p.position));
 	}
 
