@@ -85,7 +85,8 @@ public static class Program
 			return true;
 		case "hand":
 			float[] values = new float[5];
-			if (words.Length != 4 && words.Length != 6 || !int.TryParse(words[1], out n) || n < 0)
+			// A hand has at most five fingers.
+			if (words.Length != 4 && words.Length != 6 || !int.TryParse(words[1], out n) || n < 0 || n > 5)
 			{
 				return false;
 			}
