@@ -13,13 +13,9 @@ public class ParticleTests : SceneTest
 	/// </summary>
 	private float MeanOutwardSpeed(Vector2 centre, float radius)
 	{
-		return Particles.Where(p => ((Vector2)p.position - centre).magnitude < radius)
-			.Average(p => Vector2Dot((Vector2)p.position - centre, p.velocity) / Math.Max(((Vector2)p.position - centre).magnitude, 0.01f));
-	}
-
-	private static float Vector2Dot(Vector2 a, Vector2 b)
-	{
-		return a.x * b.x + a.y * b.y;
+		return Particles.Select(p => new { offset = (Vector2)p.position - centre, p.velocity })
+			.Where(p => p.offset.magnitude < radius)
+			.Average(p => (p.offset.x * p.velocity.x + p.offset.y * p.velocity.y) / Math.Max(p.offset.magnitude, 0.01f));
 	}
 
 	[Fact]
