@@ -7,7 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from a fresh engine, device and scene, built as the example builds it.
+/// Each test starts from a fresh engine, device and scene, built as the example builds it, with
+/// PlayerPrefs in memory only: no test touches the user's file.
 /// </summary>
 public abstract class SceneTest
 {
@@ -16,6 +17,7 @@ public abstract class SceneTest
 	protected SceneTest()
 	{
 		Engine.output = TextWriter.Null;
+		Engine.prefsFile = null;
 		Load(null, false);
 	}
 

@@ -171,7 +171,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Only what TRS builds: translation, rotation and scale, applied in that order to a point.
+	/// Only what TRS builds: scale, rotation and translation, applied in that order to a point.
 	/// </summary>
 	public struct Matrix4x4
 	{

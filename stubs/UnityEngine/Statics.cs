@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's static services, not the engine: screen, input, GUI drawing,
-// application, preferences, log, time and WWW. GUI draws are recorded for the driver; opening a
+// application, preferences (kept in a file between runs), log, time and WWW. GUI draws are recorded for the driver; opening a
 // URL, taking a screenshot, logging and quitting are printed (no browser, no renderer).
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 
 namespace UnityEngine
@@ -138,7 +139,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Kept for the run; a missing key reads 0.
+	/// Kept from one run to the next in Engine.prefsFile, one key=value a line, written on every
+	/// SetInt; a missing key reads 0.
 	/// </summary>
 	public static class PlayerPrefs
 	{
@@ -151,6 +153,27 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			Engine.prefs[key] = value;
+			if (Engine.prefsFile != null)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Engine.prefsFile)));
+				File.WriteAllLines(Engine.prefsFile, Engine.prefs.Select(pref => pref.Key + "=" + pref.Value));
+			}
+		}
+
+		/// <summary>
+		/// Reads what the last run kept; the loop calls it when the scene loads.
+		/// </summary>
+		internal static void Load()
+		{
+			if (Engine.prefsFile == null || !File.Exists(Engine.prefsFile))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(Engine.prefsFile))
+			{
+				int split = line.LastIndexOf('=');
+				Engine.prefs[line.Substring(0, split)] = int.Parse(line.Substring(split + 1));
+			}
 		}
 	}
 
