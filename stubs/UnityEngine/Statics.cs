@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's static services, not the engine: screen, input, GUI drawing,
-// application, preferences (kept in a file between runs), log, time and WWW. GUI draws are recorded for the driver; opening a
-// URL, taking a screenshot, logging and quitting are printed (no browser, no renderer).
+// application, preferences (kept in a file between runs), log, time and WWW. GUI draws are
+// recorded for the driver; opening a URL, taking a screenshot, logging and quitting are printed (no
+// browser, no renderer).
 using System;
 using System.IO;
 using System.Linq;
