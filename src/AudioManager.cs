@@ -37,8 +37,9 @@ public class AudioManager : MonoBehaviour {
 	public static AudioManager instance {
 		get {
 			if (!_instance) {
-				// auto-create if not set; useful for testing
-				_instance = new AudioManager();
+				// auto-create if not set; useful for testing. A MonoBehaviour made with new is not a
+				// working component, so it is added to a new GameObject as the engine makes them.
+				_instance = new GameObject("AudioManager").AddComponent<AudioManager>();
 			}	
 			
 			return _instance;

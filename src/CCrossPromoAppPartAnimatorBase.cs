@@ -68,13 +68,13 @@ public abstract class CCrossPromoAppPartAnimatorBase : MonoBehaviour
 			this.UpdateAnimation(this.GetProgressValue());
 			if ((this.m_CurrentAnimationState == ECrossPromoAnimationState.Open && this.m_AnimationProgress >= 1f) || (this.m_CurrentAnimationState == ECrossPromoAnimationState.Close && this.m_AnimationProgress <= 0f))
 			{
+				ECrossPromoAnimationState finishedAnimationState = this.m_CurrentAnimationState;
+				// Reset before the callback so a handler that starts the next animation keeps it.
+				this.m_CurrentAnimationState = ECrossPromoAnimationState.Idle;
 				if (this.OnAnimationFinished != null)
 				{
-					this.OnAnimationFinished(this.m_CurrentAnimationState);
+					this.OnAnimationFinished(finishedAnimationState);
 				}
-				// Reset after the callback so a handler that restarts an animation is overwritten
-				// back to Idle.
-				this.m_CurrentAnimationState = ECrossPromoAnimationState.Idle;
 			}
 		}
 	}

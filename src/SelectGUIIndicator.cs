@@ -27,14 +27,14 @@ public class SelectGUIIndicator
 		numberOfElements = initNumberOfElements;
 		position = initPosition;
 		texture = initTexture;
-		// Every element starts at alpha 0 and fades in toward the inactive level, so nothing pops
-		// on the first frame.
+		// Every element starts at alpha 0 and fades in toward its level, the initially selected one
+		// toward the active level, so nothing pops on the first frame.
 		elementDestAlpha = new float[numberOfElements];
 		elementAlpha = new float[numberOfElements];
 
 		for (int i = 0; i < numberOfElements; ++i) 
 		{
-			elementDestAlpha[i] = kInactiveElementAlpha;
+			elementDestAlpha[i] = (i == _selectedElementIdx) ? kActiveElementAlpha : kInactiveElementAlpha;
 		}
 	}
 	

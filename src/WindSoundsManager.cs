@@ -8,7 +8,7 @@ public class WindSoundsManager : MonoBehaviour
 	private const float kMaxVolume = 0.5f;
 	private const string kMutePreferencesKey = "WindSoundsManager.mute";
 	
-	public AudioSource[] windAudioSources;
+	public AudioSource[] windAudioSources = new AudioSource[0];
 	
 	private static WindSoundsManager _instance;
 	
@@ -20,8 +20,8 @@ public class WindSoundsManager : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Sets the instance in the constructor; calling new on a MonoBehaviour from the getter does
-	/// not give a working component.
+	/// Sets the instance in the constructor; calling new on a MonoBehaviour does not give a working
+	/// component, so the getter adds one to a new GameObject when none is live.
 	/// </summary>
 	public WindSoundsManager()
 	{
@@ -35,7 +35,7 @@ public class WindSoundsManager : MonoBehaviour
 		{
 			if(_instance == null)
 			{
-				_instance = new WindSoundsManager();
+				_instance = new GameObject("WindSoundsManager").AddComponent<WindSoundsManager>();
 			}
 			
 			return _instance;

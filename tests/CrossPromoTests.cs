@@ -129,6 +129,18 @@ public class CrossPromoTests : SceneTest
 		Assert.InRange(interstitial.GetComponent<Renderer>().material.color.a, 0.01f, 0.99f);
 		Seconds(0.6f);
 		Assert.Equal(1f, interstitial.GetComponent<Renderer>().material.color.a);
+
+		CCrossPromoAppPartAnimatorBase animator = banner.GetComponent<CCrossPromoAppPartAnimatorBase>();
+		animator.OnAnimationFinished += state =>
+		{
+			if (state == ECrossPromoAnimationState.Open)
+			{
+				animator.StartCloseAnimation();
+			}
+		};
+		scene.crossPromo.OpenCrossPromo(ECrossPromoApplication.Sortee, ECrossPromoVersion.Banner);
+		Seconds(1.7f);
+		Assert.False(banner.IsActive());
 	}
 
 	[Fact]

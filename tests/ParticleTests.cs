@@ -255,9 +255,17 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void SelectIndicatorClampsTheSelection()
+	public void SelectIndicatorLightsTheFirstSelectionAndClampsTheSelection()
 	{
-		SelectGUIIndicator indicator = new SelectGUIIndicator(3, new Vector2(0f, 0f), null);
+		SelectGUIIndicator indicator = new SelectGUIIndicator(3, new Vector2(0f, 0f), scene.fingersGUIIndicator.texture);
+		indicator.selectedElementIdx = 0;
+		indicator.alpha = 1f;
+		for (int i = 0; i < 120; i++)
+		{
+			indicator.Update();
+		}
+		indicator.OnGUI();
+		Assert.True(Engine.draws[0].color.a > 0.4f && Engine.draws[1].color.a < 0.1f);
 		indicator.selectedElementIdx = 5;
 		Assert.Equal(2, indicator.selectedElementIdx);
 		indicator.selectedElementIdx = -1;
