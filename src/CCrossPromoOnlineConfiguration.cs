@@ -233,6 +233,7 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 		{
 			UnityEngine.Debug.Log(string.Format("COnlineConfiguration.LoadConfiguration Error: {0}", (www.error == null) ? "null" : www.error));
 		}
+		www.Dispose();
 		yield break;
 	}
 }

@@ -96,14 +96,13 @@ public class CCrossPromoProgress : MonoBehaviour
 		{
 			// Success only when the full time elapsed; an early call reports failure.
 			bool isSuccess = this.m_Progress >= 1f;
+			// Cleared before the callback, so a handler calling EndProgress again does nothing.
+			this.m_IsActive = false;
+			this.m_TimeFromFinished = 0f;
 			if (this.OnFinished != null)
 			{
 				this.OnFinished(this, new CrossPromoProgressEventArgs(isSuccess));
 			}
-			// Cleared after the callback, so a handler calling EndProgress again is still inside
-			// the active branch.
-			this.m_IsActive = false;
-			this.m_TimeFromFinished = 0f;
 		}
 	}
 

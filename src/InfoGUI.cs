@@ -105,9 +105,9 @@ public class InfoGUI : MonoBehaviour {
 
         infoBoxRects = new Rect[infoTextures.Length];
         for (int i = 0; i < infoBoxRects.Length; i++) {
-            // Even indices go left of centre and odd ones right, 8 px from the middle; the last
-            // texture is always centred in its own row, even when its index is odd.
-            if (i != infoBoxRects.Length - 1) {
+            // Even indices go left of centre and odd ones right, 8 px from the middle; a last
+            // texture with an even index is centred in its own row.
+            if (i != infoBoxRects.Length - 1 || i % 2 == 1) {
                 if (i % 2 == 0) {
                     infoBoxRects[i] = new Rect(Screen.width * 0.5f - 8 - infoTextures[i].width, 
                                                top + (i / 2) * (kSeparator + infoTextures[i].height),

@@ -113,6 +113,8 @@ public class MidnightParticle
 		// OFFSETS
 		
 		h = (h + hueOffset)%360f;
+		// A negative offset larger than h leaves a negative remainder; it is moved into 0 to 360 too.
+		if(h < 0f) h += 360f;
 		// Saturation and value are clamped to 0..1, so large offsets such as -10 just drive
 		// saturation to 0.
 		s = Mathf.Max(0f, Mathf.Min(1f, s + saturationOffset));

@@ -211,7 +211,7 @@ namespace UnityEngine
 	/// Reads a file:// URL, or makes a real GET for http:// and https://, before the constructor
 	/// returns; error is null on success.
 	/// </summary>
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient();
 
@@ -229,6 +229,13 @@ namespace UnityEngine
 			{
 				error = e.Message;
 			}
+		}
+
+		/// <summary>
+		/// The request has finished by the time the constructor returns and holds nothing native.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 	}
 }
