@@ -38,7 +38,7 @@ public class CCrossPromo : MonoBehaviour
 		this.InitApplications();
 		// Dwell completion is routed here; a progress that ends early (focus moved away) reports
 		// failure and selects nothing.
-		this.m_Progress.OnFinished += new CrossPromoProgressEventHandler(this.HandleM_ProgressOnFinished);
+		this.m_Progress.OnFinished += this.HandleM_ProgressOnFinished;
 	}
 
 	private void Awake()
@@ -78,14 +78,12 @@ public class CCrossPromo : MonoBehaviour
 
 	public void AddOpenTrigger(float time, ECrossPromoApplication application, ECrossPromoVersion version)
 	{
-		CCrossPromoTriggerLaunch cCrossPromoTriggerLaunch = base.gameObject.AddComponent<CCrossPromoTriggerLaunch>();
-		cCrossPromoTriggerLaunch.Init(this, time, application, version);
+		base.gameObject.AddComponent<CCrossPromoTriggerLaunch>().Init(this, time, application, version);
 	}
 
 	public void AddChangeTrigger(float timeToStart, float timeToChange, ECrossPromoApplication[] applications, ECrossPromoVersion version)
 	{
-		CCrossPromoTriggerChange cCrossPromoTriggerChange = base.gameObject.AddComponent<CCrossPromoTriggerChange>();
-		cCrossPromoTriggerChange.Init(this, timeToStart, timeToChange, applications, version);
+		base.gameObject.AddComponent<CCrossPromoTriggerChange>().Init(this, timeToStart, timeToChange, applications, version);
 	}
 
 	public ECrossPromoVersion GetVersion()
@@ -108,13 +106,11 @@ public class CCrossPromo : MonoBehaviour
 	public void OpenCrossPromo(ECrossPromoApplication applicationID, ECrossPromoVersion version)
 	{
 		this.m_CurrentVersion = version;
-		CCrossPromoApp[] applications = this.m_Applications;
-		for (int i = 0; i < applications.Length; i++)
+		foreach (CCrossPromoApp application in this.m_Applications)
 		{
-			CCrossPromoApp cCrossPromoApp = applications[i];
-			if (cCrossPromoApp.m_ApplicationID == applicationID)
+			if (application.m_ApplicationID == applicationID)
 			{
-				this.m_ApplicationToOpen = cCrossPromoApp;
+				this.m_ApplicationToOpen = application;
 				break;
 			}
 		}
@@ -136,21 +132,21 @@ public class CCrossPromo : MonoBehaviour
 
 	private void HandleMouseInput()
 	{
-		Camera component = CCrossPromoCamera.Instance.GetComponent<Camera>();
+		Camera promoCamera = CCrossPromoCamera.Instance.GetComponent<Camera>();
 		// Maps mouse pixels to world units of the orthographic promo camera, centred on screen.
 		// Example: width 1000, size 5, aspect 2, mouse x 750 gives (750-500)/1000*5*2*2 = 5.
-		Vector3 vector = new Vector3((Input.mousePosition.x - 0.5f * (float)Screen.width) / (float)Screen.width * component.orthographicSize * component.aspect * 2f, (Input.mousePosition.y - 0.5f * (float)Screen.height) / (float)Screen.height * component.orthographicSize * 2f, 0f);
-		this.UpdateLeapPosition(vector);
+		Vector3 position = new Vector3((Input.mousePosition.x - 0.5f * Screen.width) / Screen.width * promoCamera.orthographicSize * promoCamera.aspect * 2f, (Input.mousePosition.y - 0.5f * Screen.height) / Screen.height * promoCamera.orthographicSize * 2f, 0f);
+		this.UpdateLeapPosition(position);
 		// Clicks select immediately; the dwell progress is only started when mouse handling is
 		// off.
 		if (this.m_CurrentApplicationPart != null && Input.GetMouseButtonDown(0))
 		{
 			// The close button is tested first so a close button lying over the play button wins.
-			if (this.m_CurrentApplicationPart.m_CloseButton != null && this.m_CurrentApplicationPart.m_CloseButton.m_TouchCollider.IsTouched(vector, false))
+			if (this.m_CurrentApplicationPart.m_CloseButton != null && this.m_CurrentApplicationPart.m_CloseButton.m_TouchCollider.IsTouched(position, false))
 			{
 				this.HandleCrossPromoCloseButtonOnSelected(null);
 			}
-			else if (this.m_CurrentApplicationPart.m_PlayButton.m_TouchCollider.IsTouched(vector, false))
+			else if (this.m_CurrentApplicationPart.m_PlayButton.m_TouchCollider.IsTouched(position, false))
 			{
 				this.HandleCrossPromoPlayButtonOnSelected(null);
 			}
@@ -184,25 +180,25 @@ public class CCrossPromo : MonoBehaviour
 
 	private void UpdateFocusButton(Vector3 position)
 	{
-		CCrossPromoButton cCrossPromoButton = null;
-		foreach (CCrossPromoButton current in this.m_Buttons)
+		CCrossPromoButton touchedButton = null;
+		foreach (CCrossPromoButton button in this.m_Buttons)
 		{
 			// On overlap the button with the smallest z wins, which is the one nearest a camera
 			// looking down +z.
-			if (current.m_TouchCollider.IsTouched(position, false) && (cCrossPromoButton == null || cCrossPromoButton.transform.position.z > current.transform.position.z))
+			if (button.m_TouchCollider.IsTouched(position, false) && (touchedButton == null || touchedButton.transform.position.z > button.transform.position.z))
 			{
-				cCrossPromoButton = current;
+				touchedButton = button;
 			}
 		}
-		if (this.m_ButtonWithFocus != cCrossPromoButton)
+		if (this.m_ButtonWithFocus != touchedButton)
 		{
 			if (this.m_ButtonWithFocus != null)
 			{
 				this.HandleCrossPromoButtonOnFocusLost(this.m_ButtonWithFocus);
 			}
-			if (cCrossPromoButton != null)
+			if (touchedButton != null)
 			{
-				this.HandleCrossPromoButtonOnFocus(cCrossPromoButton);
+				this.HandleCrossPromoButtonOnFocus(touchedButton);
 			}
 		}
 	}
@@ -227,12 +223,10 @@ public class CCrossPromo : MonoBehaviour
 
 	private void InitApplications()
 	{
-		CCrossPromoApp[] applications = this.m_Applications;
-		for (int i = 0; i < applications.Length; i++)
+		foreach (CCrossPromoApp application in this.m_Applications)
 		{
-			CCrossPromoApp cCrossPromoApp = applications[i];
-			this.InitVersion(cCrossPromoApp.m_BannerVersion);
-			this.InitVersion(cCrossPromoApp.m_InterstitialVersion);
+			this.InitVersion(application.m_BannerVersion);
+			this.InitVersion(application.m_InterstitialVersion);
 		}
 	}
 
@@ -240,28 +234,26 @@ public class CCrossPromo : MonoBehaviour
 	{
 		// Hidden without animation so every part starts inactive and untouchable.
 		crossPromoVersion.Deactivate(false);
-		crossPromoVersion.m_PlayButton.OnSelected += new Action<CCrossPromoButton>(this.HandleCrossPromoPlayButtonOnSelected);
+		crossPromoVersion.m_PlayButton.OnSelected += this.HandleCrossPromoPlayButtonOnSelected;
 		// All buttons of all apps are hit-tested each frame; inactive parts are excluded only by
 		// their colliders being untouchable.
 		this.m_Buttons.Add(crossPromoVersion.m_PlayButton);
 		if (crossPromoVersion.m_CloseButton != null)
 		{
-			crossPromoVersion.m_CloseButton.OnSelected += new Action<CCrossPromoButton>(this.HandleCrossPromoCloseButtonOnSelected);
+			crossPromoVersion.m_CloseButton.OnSelected += this.HandleCrossPromoCloseButtonOnSelected;
 			this.m_Buttons.Add(crossPromoVersion.m_CloseButton);
 		}
 	}
 
 	private void RemoveAllTriggers()
 	{
-		CCrossPromoTriggerBase[] components = base.gameObject.GetComponents<CCrossPromoTriggerBase>();
-		for (int i = 0; i < components.Length; i++)
+		foreach (CCrossPromoTriggerBase trigger in base.gameObject.GetComponents<CCrossPromoTriggerBase>())
 		{
-			CCrossPromoTriggerBase obj = components[i];
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(trigger);
 		}
 	}
 
-	private void HandleCrossPromoCloseButtonOnSelected(CCrossPromoButton obj)
+	private void HandleCrossPromoCloseButtonOnSelected(CCrossPromoButton button)
 	{
 		this.CloseCrossPromo();
 		// Closing or playing removes every scheduled trigger, so no further advert opens until the
@@ -269,7 +261,7 @@ public class CCrossPromo : MonoBehaviour
 		this.RemoveAllTriggers();
 	}
 
-	private void HandleCrossPromoPlayButtonOnSelected(CCrossPromoButton obj)
+	private void HandleCrossPromoPlayButtonOnSelected(CCrossPromoButton button)
 	{
 		LumosAnalytics.RecordEvent(this.m_CurrentApplicationPart.m_Application.m_ApplicationID.ToString(), "Click_" + this.m_CurrentVersion.ToString(), true);
 		Application.OpenURL(this.m_CurrentApplicationPart.m_Application.m_UrlToRedirect);
@@ -277,9 +269,9 @@ public class CCrossPromo : MonoBehaviour
 		this.RemoveAllTriggers();
 	}
 
-	private void HandleCrossPromoButtonOnFocusLost(CCrossPromoButton obj)
+	private void HandleCrossPromoButtonOnFocusLost(CCrossPromoButton button)
 	{
-		if (this.m_ButtonWithFocus == obj)
+		if (this.m_ButtonWithFocus == button)
 		{
 			if (!this.m_MouseHandling && this.m_Progress.IsActive())
 			{
@@ -289,15 +281,15 @@ public class CCrossPromo : MonoBehaviour
 		}
 	}
 
-	private void HandleCrossPromoButtonOnFocus(CCrossPromoButton obj)
+	private void HandleCrossPromoButtonOnFocus(CCrossPromoButton button)
 	{
-		if (this.m_ButtonWithFocus != obj)
+		if (this.m_ButtonWithFocus != button)
 		{
 			if (!this.m_MouseHandling && this.m_ButtonWithFocus != null && this.m_Progress.IsActive())
 			{
 				this.m_Progress.EndProgress();
 			}
-			this.m_ButtonWithFocus = obj;
+			this.m_ButtonWithFocus = button;
 			if (!this.m_MouseHandling)
 			{
 				Vector3 position = this.m_ButtonWithFocus.gameObject.transform.position;

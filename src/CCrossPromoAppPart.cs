@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -44,7 +43,7 @@ public class CCrossPromoAppPart : MonoBehaviour
 		this.m_Animator = base.gameObject.GetComponent<CCrossPromoAppPartAnimatorBase>();
 		if (this.m_Animator != null)
 		{
-			this.m_Animator.OnAnimationFinished += new Action<ECrossPromoAnimationState>(this.HandleM_AnimatorOnAnimationFinished);
+			this.m_Animator.OnAnimationFinished += this.HandleM_AnimatorOnAnimationFinished;
 		}
 	}
 
@@ -98,10 +97,10 @@ public class CCrossPromoAppPart : MonoBehaviour
 
 	public bool IsOver(Vector3 position)
 	{
-		float num = this.m_Size.x * 0.5f;
-		float num2 = this.m_Size.y * 0.5f;
+		float halfWidth = this.m_Size.x * 0.5f;
+		float halfHeight = this.m_Size.y * 0.5f;
 		// Uses world position with m_Size; assumes the part's pivot is its centre.
-		return base.transform.position.x - num <= position.x && base.transform.position.y - num2 <= position.y && base.transform.position.x + num >= position.x && base.transform.position.y + num2 >= position.y;
+		return base.transform.position.x - halfWidth <= position.x && base.transform.position.y - halfHeight <= position.y && base.transform.position.x + halfWidth >= position.x && base.transform.position.y + halfHeight >= position.y;
 	}
 
 	public void UpdateLeapPosition(Vector3 position)

@@ -61,10 +61,10 @@ public abstract class CCrossPromoAppPartAnimatorBase : MonoBehaviour
 	{
 		if (this.m_CurrentAnimationState != ECrossPromoAnimationState.Idle)
 		{
-			float num = (this.m_CurrentAnimationState != ECrossPromoAnimationState.Close) ? 1f : -1f;
+			float direction = (this.m_CurrentAnimationState != ECrossPromoAnimationState.Close) ? 1f : -1f;
 			// m_Time of zero divides by zero; a positive value is required. Example: m_Time 0.5 at
 			// 60 fps advances about 0.033 per frame.
-			this.m_AnimationProgress += Time.deltaTime / this.m_Time * num;
+			this.m_AnimationProgress += Time.deltaTime / this.m_Time * direction;
 			this.UpdateAnimation(this.GetProgressValue());
 			if ((this.m_CurrentAnimationState == ECrossPromoAnimationState.Open && this.m_AnimationProgress >= 1f) || (this.m_CurrentAnimationState == ECrossPromoAnimationState.Close && this.m_AnimationProgress <= 0f))
 			{

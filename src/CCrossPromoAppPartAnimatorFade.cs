@@ -21,12 +21,9 @@ public class CCrossPromoAppPartAnimatorFade : CCrossPromoAppPartAnimatorBase
 		float alpha = Mathf.Lerp(this.m_FadeAlphaMin, this.m_FadeAlphaMax, progressValue);
 		// Each renderer's material is instanced by Renderer.material, so every fade step changes
 		// every child renderer.
-		Renderer[] componentsInChildren = this.m_CrossPromoVersion.gameObject.GetComponentsInChildren<Renderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		foreach (Renderer renderer in this.m_CrossPromoVersion.gameObject.GetComponentsInChildren<Renderer>())
 		{
-			Renderer renderer = componentsInChildren[i];
-			Color color = new Color(this.m_FullColorValue, this.m_FullColorValue, this.m_FullColorValue, alpha);
-			renderer.material.color = color;
+			renderer.material.color = new Color(this.m_FullColorValue, this.m_FullColorValue, this.m_FullColorValue, alpha);
 		}
 	}
 }

@@ -34,35 +34,32 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			}
 		}
 
-		public static CCrossPromoOnlineConfiguration.CrossPromoConfiguration Parse(ref List<string> configurationKeys)
+		public static CrossPromoConfiguration Parse(ref List<string> configurationKeys)
 		{
-			CCrossPromoOnlineConfiguration.CrossPromoConfiguration result = default(CCrossPromoOnlineConfiguration.CrossPromoConfiguration);
+			CrossPromoConfiguration result = default(CrossPromoConfiguration);
 			// An empty token list yields a configuration with no type and no errors, so nothing is
 			// scheduled.
 			if (configurationKeys.Count > 0)
 			{
-				string text = string.Empty;
-				result.CrossPromoType = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoType>(ref configurationKeys, 0, ref text);
+				string errors = string.Empty;
+				result.CrossPromoType = GetEnumFromConfigurationKey<ECrossPromoType>(ref configurationKeys, 0, ref errors);
 				if (result.CrossPromoType == ECrossPromoType.LaunchApp)
 				{
-					result.Application = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoApplication>(ref configurationKeys, 1, ref text);
-					result.Version = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref text);
-					int? intFromConfigurationKey = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 3, ref text);
+					result.Application = GetEnumFromConfigurationKey<ECrossPromoApplication>(ref configurationKeys, 1, ref errors);
+					result.Version = GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref errors);
 					// Whole seconds only; the int is widened to float.
-					result.Time = ((!intFromConfigurationKey.HasValue) ? null : new float?((float)intFromConfigurationKey.Value));
+					result.Time = GetIntFromConfigurationKey(ref configurationKeys, 3, ref errors);
 				}
 				else if (result.CrossPromoType == ECrossPromoType.ChangeApps)
 				{
-					result.Applications = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumsFromConfigrationKey<ECrossPromoApplication>(ref configurationKeys, 1, ',', ref text);
-					result.Version = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref text);
-					int? intFromConfigurationKey2 = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 3, ref text);
-					result.Time = ((!intFromConfigurationKey2.HasValue) ? null : new float?((float)intFromConfigurationKey2.Value));
-					int? intFromConfigurationKey3 = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.GetIntFromConfigurationKey(ref configurationKeys, 4, ref text);
-					result.TimeToChange = ((!intFromConfigurationKey3.HasValue) ? null : new float?((float)intFromConfigurationKey3.Value));
+					result.Applications = GetEnumsFromConfigurationKey<ECrossPromoApplication>(ref configurationKeys, 1, ',', ref errors);
+					result.Version = GetEnumFromConfigurationKey<ECrossPromoVersion>(ref configurationKeys, 2, ref errors);
+					result.Time = GetIntFromConfigurationKey(ref configurationKeys, 3, ref errors);
+					result.TimeToChange = GetIntFromConfigurationKey(ref configurationKeys, 4, ref errors);
 				}
 				// Errors are collected across every field rather than stopping at the first one,
 				// so one log line lists them all.
-				result.Errors = text;
+				result.Errors = errors;
 			}
 			return result;
 		}
@@ -95,11 +92,11 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			T? result = null;
 			if (configurationKeys.Count > index)
 			{
-				int num;
+				int value;
 				// Enum values are given by number, not name, and must be defined members.
-				if (int.TryParse(configurationKeys[index], out num) && Enum.IsDefined(typeof(T), num))
+				if (int.TryParse(configurationKeys[index], out value) && Enum.IsDefined(typeof(T), value))
 				{
-					result = new T?((T)((object)num));
+					result = (T)(object)value;
 				}
 				else
 				{
@@ -113,28 +110,28 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			return result;
 		}
 
-		private static T[] GetEnumsFromConfigrationKey<T>(ref List<string> configurationKeys, int index, char separator, ref string errors) where T : struct
+		private static T[] GetEnumsFromConfigurationKey<T>(ref List<string> configurationKeys, int index, char separator, ref string errors) where T : struct
 		{
 			T[] result = null;
 			if (configurationKeys.Count > index)
 			{
-				string[] array = configurationKeys[index].Split(new char[]
+				string[] entries = configurationKeys[index].Split(new char[]
 				{
 					separator
 				}, StringSplitOptions.RemoveEmptyEntries);
-				result = new T[array.Length];
-				for (int i = 0; i < array.Length; i++)
+				result = new T[entries.Length];
+				for (int i = 0; i < entries.Length; i++)
 				{
-					int num;
-					if (int.TryParse(array[i], out num) && Enum.IsDefined(typeof(T), num))
+					int value;
+					if (int.TryParse(entries[i], out value) && Enum.IsDefined(typeof(T), value))
 					{
 						// An invalid entry leaves the default enum value in its slot, but it also
 						// records an error, so the configuration is rejected.
-						result[i] = (T)((object)num);
+						result[i] = (T)(object)value;
 					}
 					else
 					{
-						errors += string.Format("Value {0} is not enum {1}!\n", array[i], typeof(T).Name);
+						errors += string.Format("Value {0} is not enum {1}!\n", entries[i], typeof(T).Name);
 					}
 				}
 			}
@@ -150,10 +147,10 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			int? result = null;
 			if (configurationKeys.Count > index)
 			{
-				int num;
-				if (int.TryParse(configurationKeys[index], out num))
+				int value;
+				if (int.TryParse(configurationKeys[index], out value))
 				{
-					result = new int?(num);
+					result = value;
 				}
 				else
 				{
@@ -214,7 +211,7 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			// Tokens are split on spaces and newlines only; tabs or carriage returns stay inside
 			// tokens and will fail to parse.
 			List<string> configurationKeys = (www.text != null) ? new List<string>(www.text.Split(this.m_Separators, StringSplitOptions.RemoveEmptyEntries)) : new List<string>();
-			CCrossPromoOnlineConfiguration.CrossPromoConfiguration crossPromoConfiguration = CCrossPromoOnlineConfiguration.CrossPromoConfiguration.Parse(ref configurationKeys);
+			CrossPromoConfiguration crossPromoConfiguration = CrossPromoConfiguration.Parse(ref configurationKeys);
 			if (crossPromoConfiguration.HasErrors)
 			{
 				UnityEngine.Debug.Log("Errors when parse configuration:\n" + crossPromoConfiguration.Errors);
