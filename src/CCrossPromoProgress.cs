@@ -83,7 +83,7 @@ public class CCrossPromoProgress : MonoBehaviour
 		base.gameObject.transform.position = position;
 		this.m_Progress = 0f;
 		this.m_IsActive = true;
-		this.m_ProgressAnimator.SetAlhpa(alpha);
+		this.m_ProgressAnimator.SetAlpha(alpha);
 		this.m_ProgressAnimator.gameObject.SetActive(true);
 		this.m_ProgressAnimator.UpdateProgress(this.m_Progress);
 		// Reset here so time spent before the start is not counted in the first step.

@@ -49,7 +49,7 @@ public partial class CCrossPromoProgressAnimator : MonoBehaviour
 		UpdateMesh(animProgress);
 	}
 
-	public void SetAlhpa(float alpha)
+	public void SetAlpha(float alpha)
 	{
 		gameObject.renderer.material.color = new Color(1f, 1f, 1f, alpha);
 	}
