@@ -98,10 +98,10 @@ public class InfoGUI : MonoBehaviour {
 
         // Info boxes sit in two columns, so rows = ceil(count/2). Row height is taken from the
         // first texture, so all textures are assumed the same height.
-        int num = Mathf.CeilToInt(infoTextures.Length * 0.5f);
+        int numberOfRows = Mathf.CeilToInt(infoTextures.Length * 0.5f);
 
         // Centres the block of rows vertically, pushed down by kTopOffset.
-        top = kTopOffset + Screen.height  * 0.5f - num * infoTextures[0].height * 0.5f - (num - 1) * kSeparator * 0.5f;
+        top = kTopOffset + Screen.height  * 0.5f - numberOfRows * infoTextures[0].height * 0.5f - (numberOfRows - 1) * kSeparator * 0.5f;
 
         infoBoxRects = new Rect[infoTextures.Length];
         for (int i = 0; i < infoBoxRects.Length; i++) {

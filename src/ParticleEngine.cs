@@ -205,7 +205,7 @@ public class ParticleEngine : MonoBehaviour
 
 		// At the default speed of 0.8 the low-pass cutoff is 25000 Hz; when frozen it falls toward
 		// 3000 Hz.
-		AudioManager.instance.lowPassFrequency = speedMultiplicator.multiplicator / 0.8f * 22000f + 3000f;
+		AudioManager.instance.lowPassFrequency = speedMultiplicator.multiplicator / SpeedMultiplicator.kDefaultSpeedMultiplicator * 22000f + 3000f;
 		AudioManager.instance.volume = (1f - infoGUI.alpha*0.5f)*0.6f;
 		
 		

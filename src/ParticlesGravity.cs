@@ -42,7 +42,7 @@ public class ParticlesGravity
 				if (numberOfTouches > 1) {
 					// With several touches each gets its own depth slice across a 50 unit span:
 					// two touches sit at z -25 and 0.
-					touchWorldPos.z = -kSpaceSeparation * 0.5f + (kSpaceSeparation / (float)numberOfTouches) * (float)j;
+					touchWorldPos.z = -kSpaceSeparation * 0.5f + (kSpaceSeparation / numberOfTouches) * j;
 				}
 				
 				Vector3 delta = touchWorldPos - _midnightParticles[i].pos;

@@ -180,10 +180,10 @@ public class ParticlesObjects
 			for (int i = 0; i < numberOfParticles; ++i) {
 				
 				float angleX = (i / cubeSize % cubeSize - cubeSize * 0.5f) * touchesSize * 0.08f;
-				float angleY = (i % cubeSize - cubeSize * 0.5f) * touchesSize * 0.08f;;
+				float angleY = (i % cubeSize - cubeSize * 0.5f) * touchesSize * 0.08f;
 				// Layers are squashed to 15% spacing in z, so the cube looks nearly flat from the
 				// camera.
-				pos.z = ((int)(i / (cubeSize * cubeSize)) - cubeSize * 0.5f) * touchesSize * 0.08f * 0.15f;
+				pos.z = (i / (cubeSize * cubeSize) - cubeSize * 0.5f) * touchesSize * 0.08f * 0.15f;
 				
 				pos.x = angleX * sinValue - angleY * cosValue;
 				pos.y = angleX * cosValue + angleY * sinValue;
