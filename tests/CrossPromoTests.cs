@@ -32,7 +32,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job21_TheConfigurationIsLoadedAtStartAndAddsItsTrigger()
+	public void TheConfigurationIsLoadedAtStartAndAddsItsTrigger()
 	{
 		Seconds(0.1f);
 		Assert.IsType<CCrossPromoTriggerChange>(Triggers().Single());
@@ -66,7 +66,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job22_ALaunchTriggerOpensItsPartOnceAfterItsTimeThenRemovesItself()
+	public void ALaunchTriggerOpensItsPartOnceAfterItsTimeThenRemovesItself()
 	{
 		Load("1 1 1 2", false);
 		Seconds(1.9f);
@@ -80,7 +80,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job23_AChangeTriggerOpensTheAppsInTurnAndClosesBetween()
+	public void AChangeTriggerOpensTheAppsInTurnAndClosesBetween()
 	{
 		Seconds(3.2f);
 		Assert.True(Part(ECrossPromoApplication.Sortee, ECrossPromoVersion.Banner).IsActive());
@@ -105,7 +105,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job24_PartsAnimateOpenAndClosedAndTheNextOpensAfterTheClosedOne()
+	public void PartsAnimateOpenAndClosedAndTheNextOpensAfterTheClosedOne()
 	{
 		Load("1 0 0 1", false);
 		Seconds(1.2f);
@@ -144,7 +144,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job25_HoveringGivesFocusAndClickingPlayOpensTheAppAndEndsTheTriggers()
+	public void HoveringGivesFocusAndClickingPlayOpensTheAppAndEndsTheTriggers()
 	{
 		int focus = 0;
 		int lost = 0;
@@ -166,7 +166,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job25_ClickingCloseClosesTheAdvertAndEndsTheTriggers()
+	public void ClickingCloseClosesTheAdvertAndEndsTheTriggers()
 	{
 		Seconds(4f);
 		Click(1338f, 162f);
@@ -177,7 +177,7 @@ public class CrossPromoTests : SceneTest
 	}
 
 	[Fact]
-	public void Job26_DwellingOnAButtonRunsTheSquareRingAndSelectsItOnTime()
+	public void DwellingOnAButtonRunsTheSquareRingAndSelectsItOnTime()
 	{
 		Seconds(4f);
 		scene.crossPromo.m_MouseHandling = false;

@@ -21,7 +21,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_TheIntroLogoFadesOutAndTheDisconnectedInfoShowsWhileTheDeviceIsOff()
+	public void TheIntroLogoFadesOutAndTheDisconnectedInfoShowsWhileTheDeviceIsOff()
 	{
 		Seconds(1f);
 		Assert.InRange(DrawAlpha("logo"), 0.7f, 0.85f);
@@ -33,7 +33,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_TheStartInfoShowsThreeSecondsAfterConnectingWhileNoHandControls()
+	public void TheStartInfoShowsThreeSecondsAfterConnectingWhileNoHandControls()
 	{
 		Seconds(6f);
 		Leap.Device.connected = true;
@@ -60,7 +60,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job12_TheInfoBoxesHideWhileAnInterstitialIsActive()
+	public void TheInfoBoxesHideWhileAnInterstitialIsActive()
 	{
 		Load("1 1 1 2", false);
 		Seconds(7f);
@@ -73,7 +73,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job14_TheScreenshotButtonSavesANumberedCaptureWithTheWatermarkAndShowsTheSavedText()
+	public void TheScreenshotButtonSavesANumberedCaptureWithTheWatermarkAndShowsTheSavedText()
 	{
 		Seconds(6f);
 		Click(kCameraX, 1058f);
@@ -95,7 +95,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job15_TheSoundButtonMutesTheWindAndIsKeptForTheNextStart()
+	public void TheSoundButtonMutesTheWindAndIsKeptForTheNextStart()
 	{
 		Seconds(2f);
 		Assert.True(scene.windSoundsManager.windAudioSources[0].volume > 0.15f);
@@ -114,7 +114,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job16_TheMusicButtonMutesMusicAndEffectsAndIsKeptForTheNextStart()
+	public void TheMusicButtonMutesMusicAndEffectsAndIsKeptForTheNextStart()
 	{
 		Seconds(2f);
 		Click(kMusicX, 1058f);
@@ -131,7 +131,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job17_TheCloseButtonQuitsAndTheLeapListenerIsStoppedAndDisposed()
+	public void TheCloseButtonQuitsAndTheLeapListenerIsStoppedAndDisposed()
 	{
 		Seconds(1f);
 		Assert.Single(Leap.Device.listeners);
@@ -144,7 +144,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job18_MusicFadesToItsVolumeAndDimsWhileTheInfoShows()
+	public void MusicFadesToItsVolumeAndDimsWhileTheInfoShows()
 	{
 		Seconds(3f);
 		Assert.InRange(scene.musicSource.volume, 0.55f, 0.61f);
@@ -153,7 +153,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job18_AnEffectPlaysOnEachFingerChangeAtMostEveryThirdOfASecondNeverTheSameTwice()
+	public void AnEffectPlaysOnEachFingerChangeAtMostEveryThirdOfASecondNeverTheSameTwice()
 	{
 		Leap.Device.connected = true;
 		Seconds(1f);
@@ -178,7 +178,7 @@ public class OverlayTests : SceneTest
 	}
 
 	[Fact]
-	public void Job19_ACommandKeyLeavesFullScreenAndFocusComingBackRestoresIt()
+	public void ACommandKeyLeavesFullScreenAndFocusComingBackRestoresIt()
 	{
 		Seconds(0.1f);
 		Assert.True(Screen.fullScreen);

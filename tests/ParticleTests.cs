@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The particle program's jobs, through the scene, and the rules under them.
+/// The particle program through the scene, and the rules under it.
 /// </summary>
 public class ParticleTests : SceneTest
 {
@@ -19,7 +19,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job01_ParticlesFillTheSpaceDriftAndReachEveryEmitter()
+	public void ParticlesFillTheSpaceDriftAndReachEveryEmitter()
 	{
 		Seconds(1f);
 		Particle[] first = Particles;
@@ -36,7 +36,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job02_DeviceOffGivesNoFingersAndOfTwoHandsTheLargerPalmXControls()
+	public void DeviceOffGivesNoFingersAndOfTwoHandsTheLargerPalmXControls()
 	{
 		Leap.Device.AddHand(3, 0.5f, 0.5f);
 		Seconds(0.5f);
@@ -49,7 +49,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job03_OneFingerFountainsAroundTheHandWithWindZeroPannedByX()
+	public void OneFingerFountainsAroundTheHandWithWindZeroPannedByX()
 	{
 		Hand(1, 0.75f, 0.5f);
 		Seconds(2f);
@@ -62,7 +62,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job04_TwoFingersSwirlARingAroundTheHandWithWindOne()
+	public void TwoFingersSwirlARingAroundTheHandWithWindOne()
 	{
 		Hand(2, 0.7f, 0.6f);
 		Seconds(3f);
@@ -72,7 +72,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job05_ThreeFingersGatherTheParticlesOnAShapeAtTheHandWithWindTwo()
+	public void ThreeFingersGatherTheParticlesOnAShapeAtTheHandWithWindTwo()
 	{
 		Hand(3, 0.7f, 0.6f);
 		Seconds(3f);
@@ -81,7 +81,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job06_FourFingersSwirlADoubleRingWithWindThree()
+	public void FourFingersSwirlADoubleRingWithWindThree()
 	{
 		Hand(4, 0.7f, 0.6f);
 		Seconds(3f);
@@ -90,7 +90,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job07_AnOpenHandFreezesAndTurnsTheSceneWhichEasesBackAfterwards()
+	public void AnOpenHandFreezesAndTurnsTheSceneWhichEasesBackAfterwards()
 	{
 		Hand(5, 0.5f, 0.5f);
 		Seconds(1f);
@@ -109,7 +109,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job08_ASpeedKeySetsTheSpeedItsIndicatorAndTheLowPass()
+	public void ASpeedKeySetsTheSpeedItsIndicatorAndTheLowPass()
 	{
 		Seconds(0.1f);
 		Key(KeyCode.X);
@@ -119,7 +119,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job09_AColourKeyEasesTheParticleColoursToItsScheme()
+	public void AColourKeyEasesTheParticleColoursToItsScheme()
 	{
 		Seconds(0.1f);
 		Assert.True(Particles.Average(p => Math.Abs(p.color.g - p.color.b)) > 0.03f);
@@ -130,7 +130,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job10_AVariantKeyChangesTheEffectAndItsIndicator()
+	public void AVariantKeyChangesTheEffectAndItsIndicator()
 	{
 		Hand(3, 0.5f, 0.5f);
 		Seconds(3f);
@@ -142,7 +142,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job11_SixGlowPlanesAreDrawnEachRepaintGrowingAndDimming()
+	public void SixGlowPlanesAreDrawnEachRepaintGrowingAndDimming()
 	{
 		Engine.Frame();
 		Draw[] planes = Engine.draws.Where(d => d.texture == "midnightEffectRenderTexture").ToArray();
@@ -154,7 +154,7 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job13_TheFingerIndicatorLightsOneElementAFinger()
+	public void TheFingerIndicatorLightsOneElementAFinger()
 	{
 		Hand(3, 0.5f, 0.5f);
 		Seconds(7f);
@@ -165,14 +165,14 @@ public class ParticleTests : SceneTest
 	}
 
 	[Fact]
-	public void Job20_RotateTurnsItsObjectAboutItsAxisAtItsSpeed()
+	public void RotateTurnsItsObjectAboutItsAxisAtItsSpeed()
 	{
 		Seconds(1f);
 		Assert.Equal(Mathf.Sin(15f * Mathf.PI / 180f), scene.rotating.rotation.z, 3);
 	}
 
 	[Fact]
-	public void Job27_SphereAndGravityPullTheParticlesTheyAreGiven()
+	public void SphereAndGravityPullTheParticlesTheyAreGiven()
 	{
 		MidnightParticle.disableMovement = false;
 		MidnightParticle.spaceSize = new Vector3(160f, 90f, 10f);
