@@ -214,7 +214,7 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 			CrossPromoConfiguration crossPromoConfiguration = CrossPromoConfiguration.Parse(ref configurationKeys);
 			if (crossPromoConfiguration.HasErrors)
 			{
-				UnityEngine.Debug.Log("Errors when parse configuration:\n" + crossPromoConfiguration.Errors);
+				Debug.Log("Errors when parse configuration:\n" + crossPromoConfiguration.Errors);
 			}
 			else if (crossPromoConfiguration.CrossPromoType == ECrossPromoType.LaunchApp)
 			{
@@ -228,7 +228,7 @@ public class CCrossPromoOnlineConfiguration : MonoBehaviour
 		}
 		else
 		{
-			UnityEngine.Debug.Log(string.Format("COnlineConfiguration.LoadConfiguration Error: {0}", (www.error == null) ? "null" : www.error));
+			Debug.Log(string.Format("COnlineConfiguration.LoadConfiguration Error: {0}", (www.error == null) ? "null" : www.error));
 		}
 		www.Dispose();
 		yield break;
